@@ -144,7 +144,7 @@ namespace CeVIOJava
 
         public static void SetTalker(TalkDataStructure data)
         {
-            var pTalker = GetTalkerAndSet(data);
+            GetTalkerAndSet(data);
         }
     }
 }
